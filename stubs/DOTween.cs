@@ -53,16 +53,9 @@ namespace DG.Tweening
             return this;
         }
 
-        public override void Play()
+        public Sequence()
         {
-            if (active)
-            {
-                active = false;
-                foreach (var tween in tweens)
-                {
-                    tween.Play();
-                }
-            }
+            onEnd = () => tweens.ForEach(tween => tween.Play());
         }
     }
 }
