@@ -38,10 +38,17 @@ namespace Telretor.Example
             Print(controller, "Menu");
         }
 
+        /// <summary>
+        /// The cells that the store screen shows.
+        /// </summary>
+        public static System.Collections.Generic.IEnumerable<ScreenStore.Cell> Cells(Controller controller)
+        {
+            return controller.screens.store.cells.nodes.Where(n => n.gameObject.activeSelf).Cast<ScreenStore.Cell>();
+        }
+
         private static void Print(Controller controller, string title)
         {
-            var cells = controller.screens.store.cells.nodes.Where(n => n.gameObject.activeSelf).Cast<ScreenStore.Cell>();
-            System.Console.WriteLine(title + ": store " + string.Join(" ", cells.Select(c => c.text + (c.locked ? "(locked)" : ""))));
+            System.Console.WriteLine(title + ": store " + string.Join(" ", Cells(controller).Select(c => c.text + (c.locked ? "(locked)" : ""))));
             var values = controller.counter.values;
             System.Console.WriteLine(title + ": score " + controller.screens.game.score.text + ", best " + values.score.best
                 + ", currency " + controller.counter.texts.currency.text + ", level " + values.level);

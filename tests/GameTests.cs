@@ -44,7 +44,7 @@ namespace Telretor.Tests
 
         private IEnumerable<ScreenStore.Cell> Cells()
         {
-            return controller.screens.store.cells.nodes.Where(n => n.gameObject.activeSelf).Cast<ScreenStore.Cell>();
+            return Program.Cells(controller);
         }
 
         [Fact]
