@@ -8,7 +8,7 @@ namespace Telretor.Application
     /// </summary>
     public class Controller : MonoBehaviour
     {
-        [HeaderAttribute("Controller references")]
+        [Header("Controller references")]
         public Counter counter;
         public Elements elements;
         public Environment environment;

@@ -9,7 +9,7 @@ namespace Telretor.Application
     /// </summary>
     public class Counter : Entities.Entity
     {
-        [HeaderAttribute("Game references")]
+        [Header("Game references")]
         public Node currency;
         public Texts texts;
 

@@ -7,7 +7,7 @@ namespace Telretor.Application
     /// </summary>
     public class Elements : MonoBehaviour
     {
-        [HeaderAttribute("Elements references")]
+        [Header("Elements references")]
         public Pool decoration1;
         public Pool decoration2;
         public Pool decoration3;

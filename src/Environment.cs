@@ -8,7 +8,7 @@ namespace Telretor.Application
     /// </summary>
     public class Environment : Entities.Entity
     {
-        [HeaderAttribute("Environment references")]
+        [Header("Environment references")]
         public Color[] colors;
         public Node best;
 

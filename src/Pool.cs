@@ -9,7 +9,7 @@ namespace Telretor.Application
     /// </summary>
     public class Pool : MonoBehaviour
     {
-        [HeaderAttribute("Pool references")]
+        [Header("Pool references")]
         public Node prefab;
 
         [HideInInspector]

@@ -5,7 +5,7 @@ namespace Telretor.Application
 {
     public class ScreenGame : Entities.Entity
     {
-        [HeaderAttribute("Screen references")]
+        [Header("Screen references")]
         public Text score;
         public Node time;
 

@@ -6,7 +6,7 @@ namespace Telretor.Application
 {
     public class ScreenStore : Entities.Entity
     {
-        [HeaderAttribute("Screen references")]
+        [Header("Screen references")]
         public Pool cells;
 
         /// <summary>

@@ -5,7 +5,7 @@ namespace Telretor.Application.Entities
 {
     public class Entity : Node
     {
-        [HeaderAttribute("Entity references")]
+        [Header("Entity references")]
         public Controller controller;
 
         public virtual void Start()
