@@ -84,16 +84,16 @@ namespace Telretor.Application
             return false;
         }
 
-        public virtual void UsePlantByLv(int lv)
+        public virtual void UsePlateByLevel(int level)
         {
             // Levels of zero or below are treated as level 1, so the modulo below never sees a
             // negative value.
-            if (lv <= 0)
-                lv = 1;
+            if (level <= 0)
+                level = 1;
 
             // The index cycles through five plates. For example, level 1 gives 2002, level 5 gives
             // 2006, and level 6 wraps back to 2002.
-            int index = 2002 + (lv - 1) % 5;
+            int index = 2002 + (level - 1) % 5;
             var item = GetItemByIndex(Item.Type.PLATE, index);
             item.ChangeState(controller, Item.State.SELECTED);
         }

@@ -55,7 +55,7 @@ namespace Telretor.Tests
             Assert.Equal(items.Select(i => i.index.ToString()), Cells().Select(c => c.text));
             Assert.Equal(items.Select(i => i.state == Item.State.LOCKED), Cells().Select(c => c.locked));
 
-            Store.UsePlantByLv(3);
+            Store.UsePlateByLevel(3);
             controller = Scene.Build(prefs);
             Assert.Equal(2004, Store.GetCurrentIndex(Item.Type.PLATE));
             Assert.False(Cells().Single(c => c.text == "2004").locked);
@@ -97,11 +97,11 @@ namespace Telretor.Tests
         [Fact]
         public void PlateForALevelCyclesThroughFive()
         {
-            Store.UsePlantByLv(0);
+            Store.UsePlateByLevel(0);
             Assert.Equal(2002, Store.GetCurrentIndex(Item.Type.PLATE));
             Assert.Equal(Item.State.NORMAL, Store.GetItemByIndex(Item.Type.PLATE, 2001).state);
 
-            Store.UsePlantByLv(7);
+            Store.UsePlateByLevel(7);
             Assert.Equal(2003, Store.GetCurrentIndex(Item.Type.PLATE));
             Assert.Equal(Item.State.NORMAL, Store.GetItemByIndex(Item.Type.PLATE, 2002).state);
         }
