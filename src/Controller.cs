@@ -19,11 +19,11 @@ namespace Telretor.Application
         [HideInInspector]
         public State state;
         [HideInInspector]
-        public State p;
+        public State previous;
 
         public virtual void ChangeState(State state)
         {
-            p = this.state;
+            previous = this.state;
             this.state = state;
 
             switch (state)
@@ -34,7 +34,7 @@ namespace Telretor.Application
                 case State.GAME:
                     // The pools follow the counter: a fresh start clears them, continuing a revive
                     // resumes them.
-                    switch (p)
+                    switch (previous)
                     {
                         case State.MENU:
                         case State.FINISH:

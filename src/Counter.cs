@@ -40,7 +40,7 @@ namespace Telretor.Application
 
         public virtual void OnGame()
         {
-            switch (controller.p)
+            switch (controller.previous)
             {
                 case Controller.State.MENU:
                 case Controller.State.FINISH:
@@ -49,7 +49,7 @@ namespace Telretor.Application
             }
             // resetTime counts revives since the last fresh start from menu or finish. A fresh
             // start clears it.
-            switch (controller.p)
+            switch (controller.previous)
             {
                 case Controller.State.MENU:
                 case Controller.State.FINISH:
