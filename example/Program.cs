@@ -30,7 +30,7 @@ namespace Telretor.Example
             Print(controller, "Won");
 
             // Unlock a ball and close its popup.
-            if (controller.controllers.store.UnLock(Item.Type.BALL, 1003))
+            if (controller.controllers.store.Unlock(Item.Type.BALL, 1003))
                 controller.popups.unlock.index.OnClose();
             System.Console.WriteLine("Ball: " + controller.controllers.store.GetCurrentIndex(Item.Type.BALL));
 

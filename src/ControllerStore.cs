@@ -48,7 +48,7 @@ namespace Telretor.Application
         /// unlocked. The state change and the mission follow-up run later, in the popup callback.
         /// Only LOCKED items are handled; a missing or already unlocked item returns false.
         /// </summary>
-        public virtual bool UnLock(Item.Type t, int i)
+        public virtual bool Unlock(Item.Type t, int i)
         {
             var item = GetItemByIndex(t, i);
 

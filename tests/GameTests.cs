@@ -65,7 +65,7 @@ namespace Telretor.Tests
         public void UnlockWaitsForThePopupThenSelectsAndEndsTheRun()
         {
             var popup = controller.popups.unlock.index;
-            Assert.True(Store.UnLock(Item.Type.BALL, 1003));
+            Assert.True(Store.Unlock(Item.Type.BALL, 1003));
             Assert.True(popup.gameObject.activeSelf);
             Assert.Equal(1002, Store.GetCurrentIndex(Item.Type.BALL));
 
@@ -74,8 +74,8 @@ namespace Telretor.Tests
             Assert.Equal(Item.State.NORMAL, Store.GetItemByIndex(Item.Type.BALL, 1002).state);
             Assert.Equal(Controller.State.FINISH, controller.state);
             Assert.False(controller.popups.currency.mission.gameObject.activeSelf);
-            Assert.False(Store.UnLock(Item.Type.BALL, 1003));
-            Assert.False(Store.UnLock(Item.Type.BALL, 9999));
+            Assert.False(Store.Unlock(Item.Type.BALL, 1003));
+            Assert.False(Store.Unlock(Item.Type.BALL, 9999));
 
             controller = Scene.Build(prefs);
             Assert.Equal(1003, Store.GetCurrentIndex(Item.Type.BALL));
@@ -88,7 +88,7 @@ namespace Telretor.Tests
             Play(Controller.State.GAME, 100);
             Assert.Equal(Mission.State.COMPLETE, controller.controllers.mission.GetCurrentMission().state);
 
-            Store.UnLock(Item.Type.PLATE, 2005);
+            Store.Unlock(Item.Type.PLATE, 2005);
             controller.popups.unlock.index.OnClose();
             Assert.True(controller.popups.currency.mission.gameObject.activeSelf);
             Assert.Equal(Controller.State.GAME, controller.state);
