@@ -225,7 +225,7 @@ namespace Telretor.Application
             // The level is raised before Save, so the next Reset loads the new level.
             values.level++;
 
-            values.charactorRevivePostionZ = 0;
+            values.characterRevivePositionZ = 0;
             reset = false;
             resetTime = 0;
             Save();
@@ -255,7 +255,7 @@ namespace Telretor.Application
             if (values.level <= 0)
                 values.level = 1;
 
-            values.charactorRevivePostionZ = 0;
+            values.characterRevivePositionZ = 0;
             if (gameType == GameType.NORMAL)
             {
                 // Each level adds 200 to a base of 800. For example, level 3 gives 1200. ENDLESS
@@ -269,10 +269,10 @@ namespace Telretor.Application
 
             UpdateData();
         }
-        public virtual void addCharactorReviveDistance(float dis) {
+        public virtual void AddCharacterReviveDistance(float distance) {
             // The stored revive position sits 50 behind the given distance. For example, 300
             // becomes 250.
-            values.charactorRevivePostionZ = dis - 50f;
+            values.characterRevivePositionZ = distance - 50f;
         }
 
         public virtual void Save()
@@ -373,7 +373,7 @@ namespace Telretor.Application
             public int games;
             public int currency;
             public int level;
-            public float charactorRevivePostionZ;
+            public float characterRevivePositionZ;
             public float levelDistance;
         }
 

@@ -265,8 +265,8 @@ namespace Telretor.Tests
             Play(Controller.State.GAME);
             Assert.Equal((true, 2, 35), (Counter.reset, Counter.resetTime, Counter.values.score.current));
 
-            Counter.addCharactorReviveDistance(300f);
-            Assert.Equal(250f, Counter.values.charactorRevivePostionZ);
+            Counter.AddCharacterReviveDistance(300f);
+            Assert.Equal(250f, Counter.values.characterRevivePositionZ);
 
             Play(Controller.State.FINISH);
             Play(Controller.State.GAME);
