@@ -299,7 +299,7 @@ namespace Telretor.Application
         public virtual int GetRandomIndex(Item.Type type, bool state = false)
         {
             List<int> normal = new List<int>();
-            List<int> lockeds = new List<int>();
+            List<int> locked = new List<int>();
 
             foreach (var t in GetTypes())
             {
@@ -331,7 +331,7 @@ namespace Telretor.Application
                                                     {
                                                         case Item.Category.CURRENCY:
                                                         case Item.Category.FLAG:
-                                                            lockeds.Add(item.index);
+                                                            locked.Add(item.index);
                                                             break;
                                                     }
                                                     break;
@@ -349,7 +349,7 @@ namespace Telretor.Application
             if (state)
                 return normal[Math.Random(0, normal.Count - 1)];
             else
-                return lockeds[Math.Random(0, lockeds.Count - 1)];
+                return locked[Math.Random(0, locked.Count - 1)];
         }
 
         /// <summary>
@@ -358,7 +358,7 @@ namespace Telretor.Application
         public virtual int GetRandomIndex(Item.Category category, bool state)
         {
             var normal = new List<int>();
-            var lockeds = new List<int>();
+            var locked = new List<int>();
 
             // The seeded 0 keeps the NORMAL list non-empty, so a state of true can always return a
             // value. The locked list has no such seed.
@@ -368,18 +368,18 @@ namespace Telretor.Application
             {
                 foreach (var c in t)
                 {
-                    foreach (var i in c)
+                    foreach (var item in c)
                     {
-                        if (i.category == category)
+                        if (item.category == category)
                         {
-                            switch (i.state)
+                            switch (item.state)
                             {
                                 case Item.State.NORMAL:
-                                    normal.Add(i.index);
+                                    normal.Add(item.index);
                                     break;
 
                                 case Item.State.LOCKED:
-                                    lockeds.Add(i.index);
+                                    locked.Add(item.index);
                                     break;
                             }
                         }
@@ -390,7 +390,7 @@ namespace Telretor.Application
             if (state)
                 return normal[Math.Random(0, normal.Count - 1)];
             else
-                return lockeds[Math.Random(0, lockeds.Count - 1)];
+                return locked[Math.Random(0, locked.Count - 1)];
         }
 
         /// <summary>
